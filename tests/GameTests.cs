@@ -54,7 +54,7 @@ public class GameTests
 		return Enumerable.Range (0, 7).Select (i => Example.Named ("CarSelection").transform.GetChild (i).GetComponent<Image> ().fillAmount).ToArray ();
 	}
 
-	private string[] Icons ()
+	private static string[] Icons ()
 	{
 		return Enumerable.Range (1, 5).Select (i => Get<Image> ("Promo" + i).sprite.name).ToArray ();
 	}

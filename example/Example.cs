@@ -212,9 +212,10 @@ public static class Example
 	private static void Settle ()
 	{
 		MonoBehaviour.Frame (0);
-		Console.WriteLine ("scene " + SceneManager.GetActiveScene ().buildIndex + ": " + string.Join (" ", SceneManager.GetActiveScene ().GetRootGameObjects ().Where (o => o.activeSelf).Select (o => o.name))
+		var scene = SceneManager.GetActiveScene ();
+		Console.WriteLine ("scene " + scene.buildIndex + ": " + string.Join (" ", scene.GetRootGameObjects ().Where (o => o.activeSelf).Select (o => o.name))
 			+ " | " + string.Join (" ", PlayerPrefs.values.Select (v => v.Key + "=" + v.Value))
-			+ (SceneManager.GetActiveScene ().buildIndex == 1 ? " | acceleration=" + GameUI.acceleration + " steering=" + GameUI.steering : ""));
+			+ (scene.buildIndex == 1 ? " | acceleration=" + GameUI.acceleration + " steering=" + GameUI.steering : ""));
 	}
 	#endregion
 }

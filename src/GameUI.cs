@@ -146,10 +146,10 @@ public class GameUI : MonoBehaviour
 	{
 		// Doubles the shown win amount but credits only the difference. For example, 200 shown
 		// becomes 400 and adds 200 coins. Hiding DoubleReward allows one doubling per win.
-		int x = int.Parse (GameObject.Find ("WinPanel").transform.GetChild (3).GetChild (0).GetComponent<Text> ().text);
-		int y = x * 2;
-		GameObject.Find ("WinPanel").transform.GetChild (3).GetChild (0).GetComponent<Text> ().text = y.ToString ();
-		PlayerPrefs.SetInt ("Coins", PlayerPrefs.GetInt ("Coins", 0) + (y / 2));
+		int winAmount = int.Parse (GameObject.Find ("WinPanel").transform.GetChild (3).GetChild (0).GetComponent<Text> ().text);
+		int doubledAmount = winAmount * 2;
+		GameObject.Find ("WinPanel").transform.GetChild (3).GetChild (0).GetComponent<Text> ().text = doubledAmount.ToString ();
+		PlayerPrefs.SetInt ("Coins", PlayerPrefs.GetInt ("Coins", 0) + (doubledAmount / 2));
 		GameObject.Find ("DoubleReward").SetActive (false);
 	}
 	#endregion

@@ -46,9 +46,7 @@ public class IconWisePromotion : MonoBehaviour
 	{
 		for (int i = 0; i < iconIds.Length; i++) 
 		{
-			int iconId = Random.Range (1, 11);
-			iconIds [i] = iconId;
-
+			iconIds [i] = Random.Range (1, 11);
 		}
 		if (IsDuplicateEntryFound ()) 
 		{

@@ -77,14 +77,14 @@ public class IconWisePromotion : MonoBehaviour
 	#region On Click Functions
 	public void OnButtonClick(Button _button)
 	{
-		string app_link = "https://play.google.com/store/apps/details?id=" + SetIconBundleId(_button.GetComponent<Image>().sprite);
-		Application.OpenURL (app_link);
+		string appLink = "https://play.google.com/store/apps/details?id=" + GetIconBundleId(_button.GetComponent<Image>().sprite);
+		Application.OpenURL (appLink);
 	}
 
 	/// <summary>
 	/// Sprite names must match Icon1 to Icon10. Any other name yields an empty id.
 	/// </summary>
-	private string SetIconBundleId(Sprite _sprite)
+	private string GetIconBundleId(Sprite _sprite)
 	{
 		switch (_sprite.name) 
 		{

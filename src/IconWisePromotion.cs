@@ -14,7 +14,7 @@ public class IconWisePromotion : MonoBehaviour
 	{
 		StartCoroutine (LoadIcons ());
 		// Children 1 to 5 are the promoted icons. Child 0 is left alone.
-		for (int i = 1; i <= 5; i++) 
+		for (int i = 1; i <= iconIds.Length; i++) 
 		{
 			iTween.PunchScale (transform.GetChild(i).gameObject, iTween.Hash ("x", 0.2f, "y", 0.2f, "time", 3f, "loopType", iTween.LoopType.loop));
 		}
@@ -27,7 +27,7 @@ public class IconWisePromotion : MonoBehaviour
 		// Defers the first load until after OnEnable returns.
 		yield return new WaitForSeconds (0);
 		SetIconIds ();
-		for (int i = 1; i <= 5; i++) 
+		for (int i = 1; i <= iconIds.Length; i++) 
 		{
 			transform.GetChild (i).GetComponent<Image> ().sprite = Resources.Load<Sprite> (iconPath + iconIds [i - 1]);
 		}

@@ -85,22 +85,22 @@ public class LevelSelection : MonoBehaviour
 	/// Level button names must be their numbers, "1" to "10", because the name is parsed as the
 	/// LevelId.
 	/// </summary>
-	public void OnLevel(GameObject levelNumber)
+	public void OnLevel(GameObject levelButton)
 	{
-		if (!levelNumber.transform.GetChild (0).gameObject.activeSelf) 
+		if (!levelButton.transform.GetChild (0).gameObject.activeSelf) 
 		{
 			for (int i = 1;i <= unlockedLevels;i++) 
 			{
-				if (i.ToString() == levelNumber.name) 
+				if (i.ToString() == levelButton.name) 
 				{
-					levelNumber.transform.GetChild (1).gameObject.SetActive (true);
+					levelButton.transform.GetChild (1).gameObject.SetActive (true);
 				} 
 				else 
 				{
 					levels.GetChild(i - 1).GetChild(1).gameObject.SetActive(false);
 				}
 			}
-			PlayerPrefs.SetInt ("LevelId", int.Parse (levelNumber.name));
+			PlayerPrefs.SetInt ("LevelId", int.Parse (levelButton.name));
 			transform.GetChild (2).GetComponent<Button> ().interactable = true;
 		}
 		else 
